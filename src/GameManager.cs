@@ -201,7 +201,7 @@ public class GameManager : MonoBehaviour
 		for(int i = tempTimerValue - 1; i > -1; i--)
 		{
 			yield return new WaitForSeconds(0.2f);
-			timeSlider.value = (float)(i) / (float)(tempTimerValue);
+			timeSlider.value = (float)i / tempTimerValue;
 		}
 
 		GameFinished(false, "TIME'S UP!");
@@ -310,7 +310,7 @@ public class GameManager : MonoBehaviour
 
 	void SetCoinSlider()
 	{
-		coinSlider.value = (float)collectedCoin / (float)totalCoin;
+		coinSlider.value = (float)collectedCoin / totalCoin;
 		if(collectedCoin == totalCoin) GameFinished(true, "COMPLETE!");
 	}
 
@@ -334,7 +334,7 @@ public class GameManager : MonoBehaviour
 
 	void SetPeopleSlider()
 	{
-		peopleSlider.value = (float)killedEnemy / (float)enemyToKill;
+		peopleSlider.value = (float)killedEnemy / enemyToKill;
 		if(killedEnemy == enemyToKill) GameFinished(true, "COMPLETE!");
 	}
 
