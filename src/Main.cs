@@ -19,9 +19,8 @@ public class Main : MonoBehaviour
 		sounder = GetComponent<AudioSource>();
 		SetSoundIcon();
 
-		int tempLevel = PlayerPrefs.GetInt("BrutalOrcLock");
 		// Ads only appear once a level beyond the first is unlocked.
-		if(tempLevel > 1) GameObject.Find("Ads").GetComponent<Ads>().Show();
+		if(PlayerPrefs.GetInt("BrutalOrcLock") > 1) GameObject.Find("Ads").GetComponent<Ads>().Show();
 	}
 
 	public void GoLevels()
